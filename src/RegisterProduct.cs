@@ -75,7 +75,7 @@ namespace LorriTro
             WindowInteropHelper helper = new WindowInteropHelper(wndReg);
             helper.Owner = pParentWnd;
             bool? bDiagResult = wndReg.ShowDialog();
-            if((bDiagResult != null)&&((bool)bDiagResult == true))
+            if((bDiagResult != null)&&(bDiagResult == true))
             {
                 if(SetIsRegistered(productID, strUriReg) == true)
                 {
@@ -93,7 +93,7 @@ namespace LorriTro
             RegisterWindow wndReg = new RegisterWindow(strUriReg, productID, 800, 700);
             wndReg.Owner = hwndParent;
             bool? bDiagResult = wndReg.ShowDialog();
-            if ((bDiagResult != null) && ((bool)bDiagResult == true))
+            if ((bDiagResult != null) && (bDiagResult == true))
             {
                 if (SetIsRegistered(productID, strUriReg) == true)
                 {
@@ -112,7 +112,7 @@ namespace LorriTro
             WindowInteropHelper helper = new WindowInteropHelper(wndReg);
             helper.Owner = pParentWnd;
             bool? bDiagResult = wndReg.ShowDialog();
-            if ((bDiagResult != null) && ((bool)bDiagResult == true))
+            if ((bDiagResult != null) && (bDiagResult == true))
             {
                 if (SetIsRegistered(productID, strUriReg) == true)
                 {
@@ -138,7 +138,7 @@ namespace LorriTro
             RegisterWindow wndReg = new RegisterWindow(strUriReg, productID, width, height);
             wndReg.Owner = hwndParent;
             bool? bDiagResult = wndReg.ShowDialog();
-            if ((bDiagResult != null) && ((bool)bDiagResult == true))
+            if ((bDiagResult != null) && (bDiagResult == true))
             {
                 if (SetIsRegistered(productID, strUriReg) == true)
                 {
