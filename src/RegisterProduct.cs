@@ -42,10 +42,10 @@ namespace LorriTro
                 string szRegFilePath = Path.Combine(szRegFolderPath, productID.ToString() + ".xml");
                 if (File.Exists(szRegFilePath) == false)
                 {
-                    using (FileStream sw = File.Create(szRegFilePath)) 
+                    using (FileStream fs = File.Create(szRegFilePath)) 
                     {
-                        Byte[] roundTrip = new UTF8Encoding(true).GetBytes(strUriReg);
-                        sw.Write(roundTrip, 0, roundTrip.Length);
+                        Byte[] uriBytes = new UTF8Encoding(true).GetBytes(strUriReg);
+                        fs.Write(uriBytes, 0, uriBytes.Length);
                     }
                     bRet = true;
                     if (IsVerbose)

@@ -51,10 +51,10 @@ namespace LorriTro
 
         private void _wb_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            string storeTxt = _wb.DocumentText;
-            if (storeTxt != null)
+            string documentText = _wb.DocumentText;
+            if (documentText != null)
             {
-                if (storeTxt.Contains("<!-- myswregcomp -->") == true)
+                if (documentText.Contains("<!-- myswregcomp -->") == true)
                 {
                     this._registrationSucceeded  = true;
                 }
@@ -63,10 +63,10 @@ namespace LorriTro
 
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            string storeTxt = _wb.DocumentText;
-            if (storeTxt != null)
+            string documentText = _wb.DocumentText;
+            if (documentText != null)
             {
-                if (storeTxt.Contains("<!-- myswregcomp -->") == true)
+                if (documentText.Contains("<!-- myswregcomp -->") == true)
                 {
                     this._registrationSucceeded  = true;
                 }
